@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using BusMapProject.BUS.BusinessLogic;
@@ -18,8 +19,20 @@ namespace BusMapProject.BUS.GUI
         protected Label lblMessageLog;
         string strMessageLog = "";
 
+        // One request at a time fills and shows BusStopBL's shared lists.
+        public override void ProcessRequest(HttpContext context)
+        {
+            lock (BusStopBL.objLock)
+            {
+                base.ProcessRequest(context);
+            }
+        }
+
         protected void Page_Load(object sender, EventArgs e)
         {
+            // Shows no stops or text that an earlier request loaded.
+            BusStopBL.iBusStopByRouteIndex = 0;
+            BusStopBL.strThongTinDuongDi = "";
             if (!IsPostBack)
             {
                 BusStopBL.LoadAllBusStopBL(ref strMessageLog);

@@ -20,8 +20,9 @@ namespace BusMapProject.BUS.BusinessLogic
 
         /// <summary>
         /// These lists are static, so one copy is shared by every request and user of the
-        /// application.
+        /// application: a request holds objLock from filling them to showing them.
         /// </summary>
+        public static readonly object objLock = new object();
         public static int iAllBusStopIndex = 0;
         public static ArrayList arrAllBusStopCoorX = new ArrayList();
         public static ArrayList arrAllBusStopCoorY = new ArrayList();

@@ -32,8 +32,14 @@ namespace BusMapProject.BUS.DataAccess
             command.Parameters.Add("@BS_STATUS", SqlDbType.TinyInt).Value = 1;
             
             conn.Open();
-            command.ExecuteNonQuery();
-            conn.Close();
+            try
+            {
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                conn.Close();
+            }
         }
 
         //Dung khi tim duong
@@ -52,8 +58,14 @@ namespace BusMapProject.BUS.DataAccess
             command.Parameters.Add("@TYPE_RESULT",SqlDbType.Int).Value=indicate;
             command.Parameters.Add("@RESULT_CONTENT", SqlDbType.NVarChar).Value = result.print;
             conn.Open();
-            command.ExecuteNonQuery();
-            conn.Close();
+            try
+            {
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                conn.Close();
+            }
         }
         public void InsertResultDetail(ResultDTO result,int id)
         {
@@ -73,10 +85,16 @@ namespace BusMapProject.BUS.DataAccess
                 command.Parameters.Add("@BR_ID", SqlDbType.Int).Value = result.routeid[i];
                 // Order is 1-based, matching the leg's position in the trip.
                 command.Parameters.Add("@RE_ORDER",SqlDbType.Int).Value=i+1;
-                // Opened and closed per row; an exception leaves the connection open.
+                // Opened and closed per row.
                 conn.Open();
-                command.ExecuteNonQuery();
-                conn.Close();
+                try
+                {
+                    command.ExecuteNonQuery();
+                }
+                finally
+                {
+                    conn.Close();
+                }
             }
             
         }
@@ -103,15 +121,21 @@ namespace BusMapProject.BUS.DataAccess
             command.CommandType = CommandType.StoredProcedure;
             adapter = new SqlDataAdapter(command);
             conn.Open();
-            adapter.Fill(dt);
-            for (int i = 0; i < dt.Rows.Count; i++)
+            try
             {
-                // Columns 2 and 3 are parsed as floats with the current culture, and column 4 as
-                // an int.
-                BusStopDTO BS = new BusStopDTO(dt.Rows[i][0].ToString(), dt.Rows[i][1].ToString(),float.Parse(dt.Rows[i][2].ToString()), float.Parse(dt.Rows[i][3].ToString()), int.Parse(dt.Rows[i][4].ToString()));
-                list.Add(BS);
+                adapter.Fill(dt);
+                for (int i = 0; i < dt.Rows.Count; i++)
+                {
+                    // Columns 2 and 3 are parsed as floats with the current culture, and column 4 as
+                    // an int.
+                    BusStopDTO BS = new BusStopDTO(dt.Rows[i][0].ToString(), dt.Rows[i][1].ToString(),float.Parse(dt.Rows[i][2].ToString()), float.Parse(dt.Rows[i][3].ToString()), int.Parse(dt.Rows[i][4].ToString()));
+                    list.Add(BS);
+                }
             }
-            conn.Close();
+            finally
+            {
+                conn.Close();
+            }
             return list;
         }
 
@@ -125,14 +149,20 @@ namespace BusMapProject.BUS.DataAccess
             command.CommandType = CommandType.StoredProcedure;
             adapter = new SqlDataAdapter(command);
             conn.Open();
-            adapter.Fill(dt);
-            for (int i = 0; i < dt.Rows.Count; i++)
+            try
             {
-                // Uses column 0 as the route id and column 3 as its name.
-                BusRouteDTO BR = new BusRouteDTO(int.Parse(dt.Rows[i][0].ToString()),dt.Rows[i][3].ToString());
-                list.Add(BR);
+                adapter.Fill(dt);
+                for (int i = 0; i < dt.Rows.Count; i++)
+                {
+                    // Uses column 0 as the route id and column 3 as its name.
+                    BusRouteDTO BR = new BusRouteDTO(int.Parse(dt.Rows[i][0].ToString()),dt.Rows[i][3].ToString());
+                    list.Add(BR);
+                }
             }
-            conn.Close();
+            finally
+            {
+                conn.Close();
+            }
             return list;
         }
         /// <summary>
@@ -146,32 +176,44 @@ namespace BusMapProject.BUS.DataAccess
             command.CommandType = CommandType.StoredProcedure;
             adapter = new SqlDataAdapter(command);
             conn.Open();
-            adapter.Fill(dt1);
-            for (int i = 0; i < dt1.Rows.Count; i++)
+            try
             {
-                BusRouteDTO BR = new BusRouteDTO(int.Parse(dt1.Rows[i][0].ToString()));
-                Listroute.Add(BR);
+                adapter.Fill(dt1);
+                for (int i = 0; i < dt1.Rows.Count; i++)
+                {
+                    BusRouteDTO BR = new BusRouteDTO(int.Parse(dt1.Rows[i][0].ToString()));
+                    Listroute.Add(BR);
+                }
             }
-            conn.Close();
+            finally
+            {
+                conn.Close();
+            }
             DataTable dt2 = new DataTable();
             command = new SqlCommand("SP_VIEWLISTBUSROUTEdetailALL", conn);
             command.CommandType = CommandType.StoredProcedure;
             adapter = new SqlDataAdapter(command);
             conn.Open();
-            adapter.Fill(dt2);
-            for (int i = 0; i < dt2.Rows.Count; i++)
+            try
             {
-                // Scans every route for each detail row, so cost is routes times detail rows.
-                foreach(BusRouteDTO BR in Listroute) 
+                adapter.Fill(dt2);
+                for (int i = 0; i < dt2.Rows.Count; i++)
                 {
-                    // Column 0 is the route id and column 1 the line id.
-                    if(BR.nRouteID==int.Parse(dt2.Rows[i][0].ToString()))
+                    // Scans every route for each detail row, so cost is routes times detail rows.
+                    foreach(BusRouteDTO BR in Listroute) 
                     {
-                        BR.addLine(int.Parse(dt2.Rows[i][1].ToString()),int.Parse(dt2.Rows[i][0].ToString()),Listline);//them line ma route i di qua
+                        // Column 0 is the route id and column 1 the line id.
+                        if(BR.nRouteID==int.Parse(dt2.Rows[i][0].ToString()))
+                        {
+                            BR.addLine(int.Parse(dt2.Rows[i][1].ToString()),int.Parse(dt2.Rows[i][0].ToString()),Listline);//them line ma route i di qua
+                        }
                     }
                 }
             }
-            conn.Close();
+            finally
+            {
+                conn.Close();
+            }
         }
 
         public void LoadLineAll(List<BUSLineDTO> Listline)
@@ -183,13 +225,19 @@ namespace BusMapProject.BUS.DataAccess
             command.CommandType = CommandType.StoredProcedure;
             adapter = new SqlDataAdapter(command);
             conn.Open();
-            adapter.Fill(dt);
-            for (int i = 0; i < dt.Rows.Count; i++)
+            try
             {
-                BUSLineDTO BL = new BUSLineDTO( int.Parse(dt.Rows[i][0].ToString()),dt.Rows[i][1].ToString(),dt.Rows[i][2].ToString(),double.Parse(dt.Rows[i][3].ToString()));
-                Listline.Add(BL);
+                adapter.Fill(dt);
+                for (int i = 0; i < dt.Rows.Count; i++)
+                {
+                    BUSLineDTO BL = new BUSLineDTO( int.Parse(dt.Rows[i][0].ToString()),dt.Rows[i][1].ToString(),dt.Rows[i][2].ToString(),double.Parse(dt.Rows[i][3].ToString()));
+                    Listline.Add(BL);
+                }
             }
-            conn.Close();     
+            finally
+            {
+                conn.Close();
+            }
         }
 
         public void LoadNodeAll(List<BusStopDTO> Listnode)
@@ -199,9 +247,15 @@ namespace BusMapProject.BUS.DataAccess
             command.CommandType = CommandType.StoredProcedure;
             // Connection is closed right after Fill, before the rows are turned into objects.
             conn.Open();
-            adapter = new SqlDataAdapter(command);
-            adapter.Fill(dt);
-            conn.Close();
+            try
+            {
+                adapter = new SqlDataAdapter(command);
+                adapter.Fill(dt);
+            }
+            finally
+            {
+                conn.Close();
+            }
 
             for (int i = 0; i < dt.Rows.Count; i++)
             {

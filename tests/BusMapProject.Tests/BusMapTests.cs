@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using BusMapProject.BUS.BusinessLogic;
 using BusMapProject.BUS.DataAccess;
 using BusMapProject.BUS.DataTransferObject;
@@ -164,9 +166,17 @@ namespace BusMapProject.Tests
         [Fact]
         public void StartPageShowsStopsAndRoutes()
         {
-            string page = new WebClient { Encoding = Encoding.UTF8 }.DownloadString("http://127.0.0.1:8080/");
+            WebClient client = new WebClient { Encoding = Encoding.UTF8 };
+            string page = client.DownloadString("http://127.0.0.1:8080/");
             Assert.Contains("(10.7725, 106.698)", page);
             Assert.Contains("<option value=\"2\">", page);
+
+            // Route 2 shown to one visitor is not shown to the next.
+            NameValueCollection form = new NameValueCollection { { "ddlRoute", "2" }, { "btnRoute", "Xem trạm" } };
+            foreach (string name in new[] { "__VIEWSTATE", "__EVENTVALIDATION" })
+                form.Add(name, Regex.Match(page, "id=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value);
+            Assert.Contains("<li><b>BS04</b>", Encoding.UTF8.GetString(client.UploadValues("http://127.0.0.1:8080/", form)));
+            Assert.DoesNotContain("<li>", client.DownloadString("http://127.0.0.1:8080/"));
         }
     }
 }
