@@ -100,9 +100,9 @@ namespace BusMapProject.BUS.BusinessLogic
             arrBusStopByRouteID.Clear();
             iBusStopByRouteIndex = 0;
             strThongTinDuongDi = "";
-            // bBool marks that the row just after a boarding or walking phrase finishes that
+            // bFinishPhrase marks that the row just after a boarding or walking phrase finishes that
             // sentence instead of starting a bullet.
-            Boolean bBool = false;
+            Boolean bFinishPhrase = false;
             int iRouteTam = 0;
             string routeIDBefore = "";
             DataTable dataTableTam = BusStopDA.LoadBusStopDetailByBuStopBegin_EndDA(ref strMessageLog, strBusStopBegin, strBusStopEnd);
@@ -125,13 +125,13 @@ namespace BusMapProject.BUS.BusinessLogic
                                 if (iRouteTam == 0)
                                 {
                                     strThongTinDuongDi += "Lên <b>tuyến số " + rowTam[8] + " </b>ở ";
-                                    bBool = true;
+                                    bFinishPhrase = true;
                                 }
                                 else if (routeIDBefore != "2")
                                 {
                                     strThongTinDuongDi += " và xuống tại <b>tuyến số " + iRouteTam + "</b>";
                                     strThongTinDuongDi += "<br>Sau đó, lên <b>tuyến số " + rowTam[8] + " tại</b>";
-                                    bBool = true;
+                                    bFinishPhrase = true;
                                 }
                                 else if (routeIDBefore == "2")
                                 {
@@ -145,17 +145,17 @@ namespace BusMapProject.BUS.BusinessLogic
                                 // previous row.
                                 strThongTinDuongDi += "<b> và xuống tại tuyến số " + iRouteTam + "</b>";
                                 strThongTinDuongDi += "<br><b>Đi bộ đến </b>";
-                                bBool = true;
+                                bFinishPhrase = true;
                             }
                         }
 
-                        if (bBool == false)
+                        if (bFinishPhrase == false)
                         {
                             strThongTinDuongDi += "<br>- " + rowTam[0] + " tại " + rowTam[1];
                         }
                         else
                         {
-                            bBool = false;
+                            bFinishPhrase = false;
                             strThongTinDuongDi += rowTam[0] + " tại " + rowTam[1] + ". Xe buýt sẽ đi qua các trạm theo thứ tự sau";
                         }
                         // Remembered so the next row knows whether it follows a walking leg.
