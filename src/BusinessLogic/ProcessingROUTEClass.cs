@@ -20,10 +20,7 @@ namespace BusMapProject.BUS.BusinessLogic
         public static List<BusRouteDTO> LoadRouteList()
         {
             DA da = new DA();
-            List<BusRouteDTO> list = new List<BusRouteDTO>();
-            // The list built on the line before is replaced by the one DA returns.
-            list = da.LoadAllBusRoute();
-            return list;
+            return da.LoadAllBusRoute();
         }
         public BusRouteDTO LoadRouteDetail(int ID)
         {

@@ -104,10 +104,7 @@ namespace BusMapProject.BUS.DataAccess
         }
         public List<BUSLineDTO> LoadResultLine()
         {
-            List<BUSLineDTO> temp=new List<BUSLineDTO>{
-				
-			};
-            return temp;
+            return new List<BUSLineDTO>();
         }
             
         public List<BusStopDTO> LoadAllBusStop()
